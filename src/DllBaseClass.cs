@@ -43,11 +43,11 @@ namespace Talsanix.CmCapture
             try
             {
                 var win = new FrmMain();
-                // SubForm is set before SysModelObj, so a failure in DynamicCmCapture leaves a
-                // form whose SysModelObj is null, which UpLoad and the success handler read.
-                this.SubForm = win;
-
                 win.SysModelObj = new DynamicCmCapture(args);
+
+                // SubForm is set only after SysModelObj, so a failure in DynamicCmCapture leaves
+                // the host no form.
+                this.SubForm = win;
             }
             catch (Exception ex)
             {

@@ -2,7 +2,6 @@ namespace Talsanix.CmCapture
 {
     using Talsanix.Business.Impl;
     using Talsanix.Control;
-    using Talsanix.Control.Model;
     using Talsanix.Data;
     using Talsanix.Model;
     using Talsanix.Util;
@@ -14,8 +13,6 @@ namespace Talsanix.CmCapture
     using System.Linq;
     using System.Windows.Forms;
     using System.Threading;
-    using DevExpress.XtraGrid.Columns;
-    using DevExpress.XtraGrid.Views.Layout;
 
     /// <summary>
     /// Capture form: images are saved under PubUtil.AbsolutelyPath plus _fileDir, listed from
@@ -34,10 +31,10 @@ namespace Talsanix.CmCapture
         private ProgressBar progressBar1;
         private DevExpress.XtraEditors.PanelControl pl_Bottom;
         /// <summary>
-        /// Capture mode passed to StartRun; OnRadioClick replaces it with the clicked radio's Tag
-        /// value.
+        /// Capture mode passed to StartRun: at start the Tag of the checked radio_PhotoGrapic;
+        /// OnRadioClick replaces it with the clicked radio's Tag value.
         /// </summary>
-        private int _typeCode = 0;
+        private int _typeCode = 1;
         /// <summary>
         /// 文件存储相对路径
         /// </summary>
@@ -60,6 +57,7 @@ namespace Talsanix.CmCapture
 
         protected override void Dispose(bool disposing)
         {
+            AttachHelper.OnUploadSuccess -= AttachHelper_OnUploadSuccess;
             if (disposing && components != null)
             {
                 components.Dispose();
@@ -281,7 +279,7 @@ namespace Talsanix.CmCapture
                     this._currentFileSize = Convert.ToInt64(bts.Length);
                     // The success handler reads _currentFileName and _currentFileSize, so both are
                     // set before this call.
-                    AttachHelper.UpLoadFile(this.Handle, SysModelObj.DirId, _currentFileName, "001");
+                    AttachHelper.UpLoadFile(this.Handle, SysModelObj.DirId, absolutelyPath, "001");
                 }
 
                 // The bar is set once, at the end, to the row count that OnUpLoadClick used as
