@@ -15,10 +15,12 @@ namespace AxCmCaptureOcxLib
 
         public void BeginInit()
         {
+            this.SuspendLayout();
         }
 
         public void EndInit()
         {
+            this.ResumeLayout();
         }
 
         public void Initial()

@@ -14,16 +14,25 @@ namespace DevExpress.XtraEditors
     {
         public void BeginInit()
         {
+            this.SuspendLayout();
         }
 
         public void EndInit()
         {
+            this.ResumeLayout();
         }
     }
 
     public class XtraForm : Form
     {
         public readonly AppearanceObject Appearance = new AppearanceObject();
+
+        protected override void OnHandleCreated(System.EventArgs e)
+        {
+            if (this.Appearance.Options.UseBackColor)
+                this.BackColor = this.Appearance.BackColor;
+            base.OnHandleCreated(e);
+        }
     }
 
     public class AppearanceObject

@@ -22,7 +22,7 @@ namespace Talsanix.Tests
     {
         private readonly List<string> messages = new List<string>();
         private readonly System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
-        private readonly int dirId = Environment.TickCount & 0xFFFFFF;
+        private readonly int dirId = Guid.NewGuid().GetHashCode() & int.MaxValue;
         private FrmMain form;
 
         public FrmMainTests()

@@ -23,10 +23,7 @@ namespace Talsanix.Util
         /// </summary>
         public void WriteError(Exception ex, LogType type)
         {
-            lock (this)
-            {
-                File.AppendAllText(Path.Combine(PubUtil.AbsolutelyPath, "Talsanix.log"), DateTime.Now + " [" + type + "] " + ex + Environment.NewLine);
-            }
+            File.AppendAllText(Path.Combine(PubUtil.AbsolutelyPath, "Talsanix.log"), DateTime.Now + " [" + type + "] " + ex + Environment.NewLine);
         }
     }
 }
