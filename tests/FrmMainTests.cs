@@ -62,6 +62,11 @@ namespace Talsanix.Tests
             get { return this.Find<GridControlEx>("gridControlEx").gridControl; }
         }
 
+        private string AttachFolder
+        {
+            get { return Path.Combine(ConfigurationManager.AppSettings["AttachPath"], this.dirId.ToString()); }
+        }
+
         private string PhotoPath(int row)
         {
             return Path.Combine(PubUtil.AbsolutelyPath, "temp_cm_capture", this.Grid.Rows[row].Cells["Name"].Value.ToString());
@@ -146,8 +151,7 @@ namespace Talsanix.Tests
             this.Pump(() => this.Find<Label>("lb_Text").Text == ResourceKeys.Completed && this.Find<Button>("btnUpload").Enabled);
 
             Assert.Equal(new[] { ResourceKeys.UpLoadFileSuccess, ResourceKeys.UpLoadFileSuccess }, this.messages);
-            var folder = Path.Combine(ConfigurationManager.AppSettings["AttachPath"], this.dirId.ToString());
-            Assert.Equal(names.OrderBy(n => n), Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
+            Assert.Equal(names.OrderBy(n => n), Directory.GetFiles(this.AttachFolder).Select(Path.GetFileName).OrderBy(n => n));
             var rows = new List<string>();
             using (var connection = new NpgsqlConnection(ConfigurationManager.ConnectionStrings["Talsanix"].ConnectionString))
             using (var command = new NpgsqlCommand("SELECT file_name, file_size, spesies_no FROM attach_file WHERE dir_id = @dirId ORDER BY id", connection))
@@ -168,7 +172,7 @@ namespace Talsanix.Tests
             this.Find<Button>("btnUpload").PerformClick();
             this.Pump(() => this.messages.Count > 0);
             Assert.Equal(new[] { ResourceKeys.NotUploadFile }, this.messages);
-            Assert.False(Directory.Exists(Path.Combine(ConfigurationManager.AppSettings["AttachPath"], this.dirId.ToString())));
+            Assert.False(Directory.Exists(this.AttachFolder));
         }
     }
 }

@@ -33,8 +33,9 @@ namespace Talsanix.Control
         public void SetReadOnlyColumns(DataTable dataTable, string editColumns)
         {
             this.gridControl.DataSource = dataTable;
+            var editable = editColumns.Split(',');
             foreach (DataGridViewColumn column in this.gridControl.Columns)
-                column.ReadOnly = !editColumns.Split(',').Contains(column.Name);
+                column.ReadOnly = !editable.Contains(column.Name);
         }
 
         /// <summary>
