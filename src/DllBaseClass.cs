@@ -51,7 +51,7 @@ namespace Talsanix.CmCapture
             }
             catch (Exception ex)
             {
-                LogUtil.WriteError("Talsanix.CmCapture.dll--参数错误-->" + args.ToString(), ex);
+                LogUtil.WriteError("Talsanix.CmCapture.dll--参数错误-->" + (args == null ? "null" : string.Join(" ", args)), ex);
             }
         }
         public Form SubForm

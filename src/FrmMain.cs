@@ -249,14 +249,15 @@ namespace Talsanix.CmCapture
         }
 
         /// <summary>
-        /// Runs on the worker thread started by OnUpLoadClick. A missing local file stops the loop
-        /// at that row, after earlier rows were already sent.
+        /// Runs on the worker thread started by OnUpLoadClick, so the controls are read and set
+        /// through Invoke. A missing local file stops the loop at that row, after earlier rows were
+        /// already sent.
         /// </summary>
         private void UpLoad()
         {
             try
             {
-                DataTable dataTable = this.gridControlEx.gridControl.DataSource as DataTable;
+                DataTable dataTable = this.Invoke(new Func<object>(() => this.gridControlEx.gridControl.DataSource)) as DataTable;
                 for (int i = 0; i < dataTable.Rows.Count; i++)
                 {
                     this._currentFileName = dataTable.Rows[i]["Name"].ToString();
@@ -279,19 +280,33 @@ namespace Talsanix.CmCapture
                     this._currentFileSize = Convert.ToInt64(bts.Length);
                     // The success handler reads _currentFileName and _currentFileSize, so both are
                     // set before this call.
-                    AttachHelper.UpLoadFile(this.Handle, SysModelObj.DirId, absolutelyPath, "001");
+                    AttachHelper.UpLoadFile((IntPtr)this.Invoke(new Func<IntPtr>(() => this.Handle)), SysModelObj.DirId, absolutelyPath, "001");
                 }
 
                 // The bar is set once, at the end, to the row count that OnUpLoadClick used as
                 // Maximum.
-                this.progressBar1.Value = dataTable.Rows.Count;
-                this.btnAdd.Enabled = this.btnDelete.Enabled = this.btnUpload.Enabled = true;
-                this.lb_Text.Text = ResourceKeys.Completed;
+                this.Invoke(new MethodInvoker(() =>
+                {
+                    this.progressBar1.Value = dataTable.Rows.Count;
+                    this.lb_Text.Text = ResourceKeys.Completed;
+                }));
             }
             catch (Exception ex)
             {
                 MessageUtil.Show(ex);
                 LogHelper.Instance.WriteError(ex, LogType.Error);
+            }
+            finally
+            {
+                // However the upload ends, the buttons come back, and an unfinished upload clears
+                // its status; a form closed meanwhile is left alone.
+                if (!this.IsDisposed)
+                    this.Invoke(new MethodInvoker(() =>
+                    {
+                        this.btnAdd.Enabled = this.btnDelete.Enabled = this.btnUpload.Enabled = true;
+                        if (this.lb_Text.Text == ResourceKeys.FileUpLoading)
+                            this.lb_Text.Text = string.Empty;
+                    }));
             }
         }
 
@@ -365,7 +380,7 @@ namespace Talsanix.CmCapture
             this.btnAdd.Enabled = this.btnDelete.Enabled = this.btnUpload.Enabled = false;
             this.progressBar1.Maximum = this.gridControlEx.GridView.DataRowCount;
 
-            // Buttons stay disabled until UpLoad finishes the loop.
+            // Buttons stay disabled until UpLoad ends.
             Thread t = new Thread(new ThreadStart(this.UpLoad));
             t.Start();
         }

@@ -41,6 +41,7 @@ namespace Talsanix.Tests
         public void Dispose()
         {
             this.closer.Dispose();
+            Control.CheckForIllegalCrossThreadCalls = false;
             this.form?.Close();
         }
 
@@ -145,6 +146,8 @@ namespace Talsanix.Tests
             this.Open().Close();
             this.Open();
             this.AddTwo();
+            // As under a debugger on Windows: a control touched off its own thread throws.
+            Control.CheckForIllegalCrossThreadCalls = true;
             var names = new[] { 0, 1 }.Select(i => Path.GetFileName(this.PhotoPath(i))).ToArray();
             var size = new FileInfo(this.PhotoPath(0)).Length;
             this.Find<Button>("btnUpload").PerformClick();
@@ -166,12 +169,20 @@ namespace Talsanix.Tests
         }
 
         [Fact]
-        public void UploadOfEmptyListSendsNothing()
+        public void UploadOfEmptyListOrMissingPhotoSendsNothingAndFreesTheButtons()
         {
             this.Open();
             this.Find<Button>("btnUpload").PerformClick();
             this.Pump(() => this.messages.Count > 0);
             Assert.Equal(new[] { ResourceKeys.NotUploadFile }, this.messages);
+
+            this.AddTwo();
+            File.Delete(this.PhotoPath(0));
+            this.Find<Button>("btnUpload").PerformClick();
+            this.Pump(() => this.messages.Count > 1 && this.Find<Button>("btnAdd").Enabled);
+            Assert.Equal(new[] { ResourceKeys.NotUploadFile, ResourceKeys.NotLoaclFile }, this.messages);
+            Assert.True(this.Find<Button>("btnUpload").Enabled && this.Find<Button>("btnDelete").Enabled);
+            Assert.Equal(string.Empty, this.Find<Label>("lb_Text").Text);
             Assert.False(Directory.Exists(this.AttachFolder));
         }
     }
