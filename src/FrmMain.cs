@@ -277,7 +277,7 @@ namespace Talsanix.CmCapture
 
                     inStream.Close();                  //关闭文件流
 
-                    this._currentFileSize = Convert.ToInt64(bts.Length);
+                    this._currentFileSize = bts.Length;
                     // The success handler reads _currentFileName and _currentFileSize, so both are
                     // set before this call.
                     AttachHelper.UpLoadFile((IntPtr)this.Invoke(new Func<IntPtr>(() => this.Handle)), SysModelObj.DirId, absolutelyPath, "001");
